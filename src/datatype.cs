@@ -33,6 +33,7 @@ public struct effect{
 public enum flg_dialog{
     unknown=-1,
     no=0,
+    yes_too=no,	//いいえ（2つ目の答え：絵柄2）
     yes=1
 }
 

@@ -181,8 +181,7 @@ public class main_cont : MonoBehaviour {
 				dialog_yesno(true);
 				yesno=flg_dialog.unknown;
 				}
-			// The answer is compared with yes_too, which push_dialog_no never sets; a yes_too
-			// value has to come from another writer of yesno.
+			// yes_too is the second answer, the same value as no, which push_dialog_no sets.
 			if(yesno==flg_dialog.yes_too){
 				dialog_yesno(false);
 				mode_change(main_mode.play);
