@@ -44,3 +44,19 @@ static class Game
 
 	public static string SaveDir { get { return Application.persistentDataPath; } }
 }
+
+static class Stuck
+{
+	/// <summary>
+	/// One pair of colour 3 at the top left and a 0/1 checkerboard elsewhere, no mayor marks: tapping
+	/// the pair merges it, the new block (the least-made colour, 0) joins nothing, and the game is stuck.
+	/// </summary>
+	public static void Merge(Host h)
+	{
+		Game.Board("31010 30101 01010 10101 01010");
+		data_cont.save1.nowplay.block_color_total = new[] { 0, 9, 9, 9 };
+		data_cont.save1.nowplay.mayor_pow = 0;
+		h.Run("tap 0 1");
+		h.Run("wait 60");
+	}
+}
