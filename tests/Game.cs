@@ -42,6 +42,17 @@ static class Game
 		data_cont.save1.nowplay.block[mx + my * 5] = new blockdata { exist = true, color = color, level = level, population = data_cont.level_limit[level] };
 	}
 
+	/// <summary>Opens a menu from the main menu during play, e.g. "open_sound_menu".</summary>
+	public static string Menu(Host h, string open)
+	{
+		h.Run("press main_cont.open_main_menu");
+		h.Run("wait 10");
+		h.Run("press menu_main." + open);
+		return h.Run("wait 20");
+	}
+
+	public static GameObject Find(string name) { return Engine.objects.Find(g => g.name == name); }
+
 	public static string SaveDir { get { return Application.persistentDataPath; } }
 }
 
