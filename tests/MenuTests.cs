@@ -76,6 +76,7 @@ public class MenuTests
 		string s = Game.Menu(h, "open_rank_menu");
 		Assert.Contains("txt_population: 900", s);
 		Assert.Contains("txt_year: 2020", s);
+		Assert.Equal(30, Engine.objects.FindAll(g => g.name == "pf_rank").Count);
 		h.Run("wait 60");
 		float rest = Scroll();
 		h.Run("touch 0 0");
@@ -133,7 +134,7 @@ public class MenuTests
 	public void Interstitial_shows_on_every_third_menu_close_unless_ads_are_removed()
 	{
 		Host h = Game.Playing();
-		foreach (bool removed in new[] { false, true }) {
+		foreach (bool removed in new[] { false, false, true }) {
 			data_cont.save1.flg_remove_ads = removed;
 			string s = "";
 			foreach (string menu in new[] { "sound", "credit", "sound" }) {
