@@ -70,8 +70,7 @@ public class Host
 			return prefab(name, main);
 		}
 		if (!named.TryGetValue(name, out GameObject g)) {
-			g = type == typeof(Text) ? part("txt_" + name, main) : part(name, main);
-			g.name = name;
+			g = type == typeof(Text) ? new GameObject(name, typeof(RectTransform), typeof(Text)) : part(name, main);
 			if (type == typeof(Button)) {
 				g.AddComponent<Button>();
 			}
