@@ -18,11 +18,11 @@ namespace UnityEngine.UI
 
 	public class Button : Behaviour
 	{
+		/// <summary>Keeps the listeners; the host's press calls the method that a click would.</summary>
 		public class ButtonClickedEvent
 		{
 			readonly List<Action> listeners = new List<Action>();
 			public void AddListener(Action call) { listeners.Add(call); }
-			public void Invoke() { listeners.ForEach(l => l()); }
 		}
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();

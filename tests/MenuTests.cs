@@ -92,7 +92,7 @@ public class MenuTests
 
 		h.Run("press menu_rank.push_rank_panel 0");
 		h.Run("wait 30");
-		Assert.Equal(25, Engine.objects.FindAll(g => g.activeSelf && g.transform.parent == Game.Find("city_origin").transform).Count);
+		Assert.Equal(25, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
 		Assert.Equal(-608f - 112f, Engine.objects.FindAll(g => g.name == "pf_rank")[1].transform.localPosition.y);
 		h.Run("press menu_rank.push_small");
 		Assert.Equal(0.5f, Block("city_origin").FindChild("build").localScale.x);
