@@ -30,7 +30,7 @@ public class DialogTests
 	public void Lone_block_is_bombed_with_a_mayor_mark()
 	{
 		Host h = Game.Playing();
-		Game.Board("01010 10101 01010 10101 22101");
+		Game.Board(Game.PAIR);
 		h.Run("tap 2 2");
 		string s = h.Run("wait 10");
 		Assert.Contains("dialog_text: Do you delete this block? / (by consumes a mayor mark)", s);
@@ -71,7 +71,7 @@ public class DialogTests
 	public void Main_menu_opens_in_play_closes_restarts_and_reviews()
 	{
 		Host h = Game.Playing();
-		Game.Board("01010 10101 01010 10101 22101");
+		Game.Board(Game.PAIR);
 		h.Run("tap 2 2");
 		h.Run("press main_cont.open_main_menu");
 		Assert.Equal(main_mode.dialog_delete, main_cont.inst.mode);

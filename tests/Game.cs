@@ -28,6 +28,9 @@ static class Game
 		return h;
 	}
 
+	/// <summary>A 0/1 checkerboard with one pair of colour 2 at the bottom left.</summary>
+	public const string PAIR = "01010 10101 01010 10101 22101";
+
 	/// <summary>Lays out the board: a colour digit for each cell, rows split by spaces, all level 1.</summary>
 	public static void Board(string rows)
 	{

@@ -56,7 +56,7 @@ public class MenuTests
 		Assert.False(Game.Find("btn_admovie0").GetComponent<Button>().enabled);
 		h.Run("press menu_cha.close_menu");
 		h.Run("wait 31");
-		Game.Board("01010 10101 01010 10101 22101");
+		Game.Board(Game.PAIR);
 		data_cont.save1.nowplay.turn = 9;
 		h.Run("tap 0 4");
 		Assert.Contains("bird1x1", h.Run("wait 60"));
