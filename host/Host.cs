@@ -20,9 +20,26 @@ public class Host
 	// Arrays are as long as the code indexes them.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> { { "picture", 6 }, { "btn_admovie", 8 }, { "text_ad", 8 } };
 
-	// Objects that sit inside a panel of the main scene; in the menus everything sits in panel1.
+	// Objects that sit inside another; the rest of a menu sits in panel1.
 	static readonly Dictionary<string, string> panels = new Dictionary<string, string> {
-		{ "select_text", "panel_select" }, { "btn_pic1", "panel_select" }, { "btn_pic2", "panel_select" }, { "dialog_text", "panel_yn" } };
+		{ "select_text", "panel_select" }, { "btn_pic1", "panel_select" }, { "btn_pic2", "panel_select" }, { "dialog_text", "panel_yn" },
+		{ "city_origin", "sc_origin" }, { "under_cover", "sc_origin" }, { "mark_new", "sc_origin" } };
+
+	// The methods that the scenes' buttons call, by component; after a colon, the button that the
+	// code hides or disables (an array's button N for the press's N).
+	static readonly Dictionary<string, string> buttons = new Dictionary<string, string> {
+		{ "main_cont", "open_main_menu push_dialog_yes push_dialog_no push_share push_btn_medal:btn_medal" },
+		{ "play_cont", "push_btn_small" },
+		{ "menu_main", "close_menu open_howto_menu open_sound_menu open_credit_menu open_iap_menu open_cha_menu open_pedia_menu open_rank_menu push_review push_restart" },
+		{ "menu_howto", "close_menu:btn_close push_next:btn_next push_prev:btn_prev" },
+		{ "menu_sound", "close_menu push_volume_se push_volume_bgm push_select" },
+		{ "menu_credit", "close_menu OpenMailer" },
+		{ "menu_iap", "close_menu push_payment:btn_iap" },
+		{ "menu_cha", "close_menu push_next:btn_next push_prev:btn_prev push_admovie:btn_admovie" },
+		{ "menu_pedia", "push_close change_pic push_next:btn_next push_prev:btn_prev" },
+		{ "menu_rank", "close_menu push_small push_share" } };
+
+	const string usage = "commands: wait N, tap X Y, press TYPE.METHOD [N], row N, touch X Y, release, key escape, pause, resume, show\n";
 
 	GameObject block_field;
 
@@ -74,7 +91,7 @@ public class Host
 			if (type == typeof(Button)) {
 				g.AddComponent<Button>();
 			}
-			string panel = main ? (panels.ContainsKey(name) ? panels[name] : null) : (name == "panel1" ? null : "panel1");
+			string panel = panels.ContainsKey(name) ? panels[name] : (main || name == "panel1" ? null : "panel1");
 			g.transform.SetParent(panel == null ? c.transform : named[panel].transform);
 			named[name] = g;
 		}
@@ -132,11 +149,26 @@ public class Host
 			break;
 		case "press":
 			string[] tm = w[1].Split('.');
+			string[] call = tm.Length == 2 && buttons.ContainsKey(tm[0]) ? buttons[tm[0]].Split(' ').Select(b => b.Split(':')).FirstOrDefault(b => b[0] == tm[1]) : null;
 			Component target = Engine.Live<Component>().FirstOrDefault(k => k.GetType().Name == tm[0]);
-			if (target == null) {
-				return "no live " + tm[0] + "\n";
+			object[] args = w.Length > 2 ? new object[] { int.Parse(w[2]) } : null;
+			if (call == null || target == null || target.GetType().GetMethod(tm[1]).GetParameters().Length != w.Length - 2) {
+				return usage;
 			}
-			target.GetType().GetMethod(tm[1]).Invoke(target, w.Length > 2 ? new object[] { int.Parse(w[2]) } : null);
+			if (call.Length == 1 || shown(target, call[1], args)) {
+				target.GetType().GetMethod(tm[1]).Invoke(target, args);
+			}
+			break;
+		case "row":
+			GameObject row = Engine.objects.Where(g => g.name == "pf_rank").ElementAtOrDefault(int.Parse(w[1]));
+			if (row == null) {
+				return usage;
+			}
+			Engine.Touch(row.transform.position.x, row.transform.position.y);
+			Step(1);
+			Engine.Release();
+			Step(1);
+			row.GetComponent<Button>().onClick.Invoke();
 			break;
 		case "touch":
 			Engine.Touch(float.Parse(w[1]), float.Parse(w[2]));
@@ -157,9 +189,18 @@ public class Host
 		case "show":
 			break;
 		default:
-			return "commands: wait N, tap X Y, press TYPE.METHOD [N], touch X Y, release, key escape, pause, resume, show\n";
+			return usage;
 		}
 		return Screen();
+	}
+
+	// The engine ignores a click on a button that is hidden or disabled.
+	static bool shown(Component c, string field, object[] args)
+	{
+		object o = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+		GameObject g = o is Array a ? ((Component)a.GetValue((int)args[0])).gameObject : o as GameObject ?? ((Component)o).gameObject;
+		Button b = g.GetComponent<Button>();
+		return g.activeInHierarchy && (b == null || b.enabled);
 	}
 
 	public string Screen()

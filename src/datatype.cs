@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[System.Serializable]
 public struct blockdata{
     public bool			exist;
     public int			color;
@@ -37,6 +38,7 @@ public enum flg_dialog{
     yes=1
 }
 
+[System.Serializable]
 public struct playdata{
     public int			frame;
     public int			mayor_pow;
@@ -72,6 +74,7 @@ public enum pmode{
     PMODE_MAX,
 };
 
+[System.Serializable]
 public struct rankdata{
     public int			population;
     public int			turn;
@@ -80,6 +83,7 @@ public struct rankdata{
     public blockdata[]		block;
 };
 
+[System.Serializable]
 public struct save_data{
     public playdata		nowplay;
     public rankdata[]		rank;

@@ -241,6 +241,7 @@ public class main_cont : MonoBehaviour {
 				anim_cont.inst1.delete_effect_type(efftype.cursor);
 				dialog_yesno(false);
 				mode_change(main_mode.play);
+				play_cont.inst.nextmode=pmode.PMODE_PLAY;
 				sound_cont.instance1.PlaySound_one(2);
 				
 				}
@@ -271,7 +272,7 @@ public class main_cont : MonoBehaviour {
 			if(yesno==flg_dialog.yes){
 				dialog_yesno(false);
 				open_iap_menu_from_dialog();
-				play_cont.inst.nextmode=pmode.PMODE_JUDGE_RESUME;
+				play_cont.inst.playmode=pmode.PMODE_JUDGE_RESUME;
 				}
 
 			break;

@@ -126,9 +126,9 @@ public class menu_iap : MonoBehaviour
         }
         else
         {
-            // At 99 or above the purchase is blocked, since 5 more would pass that value, though
-            // the text still reads as purchasable.
-            if (data_cont.save1.nowplay.mayor_pow >= 99) {
+            // Where 5 more would pass 99 the purchase is blocked, though the text still reads as
+            // purchasable.
+            if (data_cont.save1.nowplay.mayor_pow + 5 > 99) {
                 text1.text = general.string_localize("1プレイ中に1度だけ\n市長マークを購入できます。","You can purchase mayor.\n(only once during one play)");
                 text2.text = general.string_localize("購入後は広告が出なくなる特典付き！","No ads after you purchased.");
                 text3.text = general.string_localize("購入する","Purchase");

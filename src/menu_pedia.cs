@@ -20,7 +20,7 @@ public class menu_pedia : MonoBehaviour
     [SerializeField] private GameObject[] picture;
 
     /// <summary>
-    /// Indexed [set, page]. The last entry of set 2 uses the set-1 image path.
+    /// Indexed [set, page].
     /// </summary>
     private string[,] img_file = new string[2,6]{{
             "img_menu/m_pedia_pic1_1",
@@ -34,7 +34,7 @@ public class menu_pedia : MonoBehaviour
             "img_menu/m_pedia_pic2_3",
             "img_menu/m_pedia_pic2_4",
             "img_menu/m_pedia_pic2_5",
-            "img_menu/m_pedia_pic1_6"}};
+            "img_menu/m_pedia_pic2_6"}};
 
     /// <summary>
     /// One mask per catalogue entry, in the same order as the level_open flags, which are offset by

@@ -366,7 +366,10 @@ public class menu_rank : MonoBehaviour {
 		} else {
 			data_cont.save1.flg_small = 0;
 		}
-		block_disp();
+		// With no city open there is nothing to redraw; open_city draws the chosen size.
+		if (now_open_panel != -1) {
+			block_disp();
+		}
 		sound_cont.instance1.PlaySound (Snd.shogeki);
 	}
 }

@@ -18,11 +18,12 @@ namespace UnityEngine.UI
 
 	public class Button : Behaviour
 	{
-		/// <summary>Keeps the listeners; the host's press calls the method that a click would.</summary>
+		/// <summary>Keeps the listeners that the code adds; a click (the host's row) runs them.</summary>
 		public class ButtonClickedEvent
 		{
 			readonly List<Action> listeners = new List<Action>();
 			public void AddListener(Action call) { listeners.Add(call); }
+			public void Invoke() { listeners.ForEach(call => call()); }
 		}
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();

@@ -22,7 +22,10 @@ public class DialogTests
 		h.Run("press main_cont.push_dialog_yes");
 		s = h.Run("wait 150");
 		Assert.DoesNotContain("cursorx", s);
-		Assert.Equal(11, data_cont.save1.nowplay.block[0 + 4 * 5].level);
+		blockdata b = data_cont.save1.nowplay.block[0 + 4 * 5];
+		Assert.Equal(11, b.level);
+		Assert.Equal(5, b.color);
+		Assert.Equal(2 * data_cont.level_limit[10], b.population);
 		Assert.Equal(pmode.PMODE_PLAY, play_cont.inst.playmode);
 	}
 

@@ -12,15 +12,18 @@ public class MenuTests
 		Host h = Game.Playing();
 		string s = Game.Menu(h, "open_sound_menu");
 		Assert.Contains("txt_bgm: ♫ BGM 1", s);
+		float[] volume = { 0, 0.1f, 0.4f, 1 };
 		foreach (int v in new[] { 2, 1, 0, 3 }) {
 			h.Run("press menu_sound.push_volume_se");
 			Assert.Equal(v, data_cont.save1.volume_se);
 			Assert.Equal("img_menu/m_icon48_" + v, Game.Find("btn_se").GetComponent<Image>().sprite.name);
+			Assert.Contains("playing: sound/bgm01 volume " + volume[v], h.Run("press menu_sound.push_volume_bgm"));
+			Assert.Equal(v, data_cont.save1.volume_bgm);
+			Assert.Equal("img_menu/m_icon48_" + v, Game.Find("btn_bgm").GetComponent<Image>().sprite.name);
 		}
-		Assert.Contains("playing: sound/bgm01 volume 0.4", h.Run("press menu_sound.push_volume_bgm"));
 		s = h.Run("press menu_sound.push_select");
 		Assert.Contains("txt_bgm: ♫ BGM 2", s);
-		Assert.Contains("playing: sound/bgm02 volume 0.4", s);
+		Assert.Contains("playing: sound/bgm02 volume 1", s);
 	}
 
 	[Fact]
@@ -78,25 +81,40 @@ public class MenuTests
 		Assert.Contains("txt_year: 2020", s);
 		Assert.Equal(30, Engine.objects.FindAll(g => g.name == "pf_rank").Count);
 		h.Run("wait 60");
-		float rest = Scroll();
+		Assert.Equal(288f, Scroll(), 0.01f);
+		// A fling up goes on by itself and springs back from past the bottom end.
 		h.Run("touch 0 0");
 		h.Run("wait 1");
-		h.Run("touch 0 100");
+		h.Run("touch 0 500");
 		h.Run("release");
 		h.Run("wait 1");
 		float moved = Scroll();
 		h.Run("wait 5");
-		Assert.True(Scroll() > moved && moved >= rest + 99);
+		Assert.True(Scroll() > moved && moved >= 288f + 499);
 		h.Run("wait 200");
-		Assert.InRange(Scroll(), 288f, 2881f);
+		Assert.Equal(2880f, Scroll(), 0.5f);
+		h.Run("row 25");
+		Assert.Equal(0, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
+		// A drag down past the top end springs back, and a tap after it opens the row's city.
+		h.Run("touch 0 500");
+		h.Run("wait 1");
+		h.Run("touch 0 0");
+		h.Run("wait 1");
+		h.Run("touch 0 -200");
+		h.Run("release");
+		h.Run("wait 200");
+		Assert.Equal(288f, Scroll(), 0.5f);
+		h.Run("press menu_rank.push_small");
+		Assert.Equal(1, data_cont.save1.flg_small);
 
-		h.Run("press menu_rank.push_rank_panel 0");
+		h.Run("row 0");
 		h.Run("wait 30");
 		Assert.Equal(25, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
 		Assert.Equal(-608f - 112f, Engine.objects.FindAll(g => g.name == "pf_rank")[1].transform.localPosition.y);
-		h.Run("press menu_rank.push_small");
 		Assert.Equal(0.5f, Block("city_origin").FindChild("build").localScale.x);
-		h.Run("press menu_rank.push_rank_panel 0");
+		h.Run("press menu_rank.push_small");
+		Assert.Equal(1f, Block("city_origin").FindChild("build").localScale.x);
+		h.Run("row 0");
 		h.Run("wait 30");
 		Assert.Equal(-112f, Engine.objects.FindAll(g => g.name == "pf_rank")[1].transform.localPosition.y);
 		h.Run("press menu_rank.push_share");
@@ -136,14 +154,14 @@ public class MenuTests
 		Host h = Game.Playing();
 		foreach (bool removed in new[] { false, false, true }) {
 			data_cont.save1.flg_remove_ads = removed;
-			string s = "";
-			foreach (string menu in new[] { "sound", "credit", "sound" }) {
-				Game.Menu(h, "open_" + menu + "_menu");
-				h.Run("press menu_" + menu + ".close_menu");
-				s = h.Run("wait 31");
+			string[] menus = { "sound", "credit", "sound" };
+			for (int i = 0; i < 3; i++) {
+				Game.Menu(h, "open_" + menus[i] + "_menu");
+				h.Run("press menu_" + menus[i] + ".close_menu");
+				string s = h.Run("wait 31");
 				Assert.Equal(main_mode.play, main_cont.inst.mode);
+				Assert.Equal(!removed && i == 2, s.Contains("interstitial ad:"));
 			}
-			Assert.Equal(!removed, s.Contains("interstitial ad:"));
 		}
 	}
 }

@@ -7,10 +7,7 @@ public class PurchaseTests
 	static Host Screen()
 	{
 		Host h = Game.Playing();
-		h.Run("press main_cont.open_main_menu");
-		h.Run("wait 10");
-		h.Run("press menu_main.open_iap_menu");
-		h.Run("wait 20");
+		Game.Menu(h, "open_iap_menu");
 		return h;
 	}
 
@@ -21,9 +18,17 @@ public class PurchaseTests
 		Assert.Contains("text3: Purchase", h.Run("show"));
 		string s = h.Run("press menu_iap.push_payment");
 		Assert.Contains("store: purchase of mayor_mark asked, not paid", s);
+		Assert.StartsWith("commands:", h.Run("press menu_iap.mayor_mark_payment"));
 		h.Run("wait 30");
 		Assert.False(data_cont.save1.flg_payment);
 		Assert.Equal(3, data_cont.save1.nowplay.mayor_pow);
+
+		// Where 5 more marks would pass 99, the button is disabled.
+		h.Run("press menu_iap.close_menu");
+		h.Run("wait 31");
+		data_cont.save1.nowplay.mayor_pow = 95;
+		Game.Menu(h, "open_iap_menu");
+		Assert.DoesNotContain("store:", h.Run("press menu_iap.push_payment"));
 	}
 
 	[Fact]
@@ -46,22 +51,32 @@ public class PurchaseTests
 	}
 
 	[Fact]
-	public void Stuck_and_unpaid_asks_to_buy_and_no_ends_the_game()
+	public void Stuck_and_unpaid_asks_to_buy_and_only_a_purchase_plays_on()
 	{
-		Host h = Game.Playing();
-		Stuck.Merge(h);
-		string s = h.Run("wait 10");
-		Assert.Contains("dialog_text: You can't collect block any more. / Will you purchase mayor?", s);
-		h.Run("press main_cont.push_dialog_yes");
-		s = h.Run("wait 20");
-		Assert.Contains("menus [menu_iap]", s);
-		h.Run("press menu_iap.close_menu");
-		h.Run("wait 32");
-		Assert.Equal(main_mode.dialog_purchase, main_cont.inst.mode);
-		h.Run("wait 10");
-		h.Run("press main_cont.push_dialog_no");
-		h.Run("wait 1");
-		Assert.Equal(main_mode.gameover, main_cont.inst.mode);
+		foreach (string answer in new[] { "no", "close", "buy" }) {
+			Host h = Game.Playing();
+			Stuck.Merge(h);
+			string s = h.Run("wait 10");
+			Assert.Contains("dialog_text: You can't collect block any more. / Will you purchase mayor?", s);
+			if (answer == "no") {
+				h.Run("press main_cont.push_dialog_no");
+			}
+			else {
+				h.Run("press main_cont.push_dialog_yes");
+				Assert.Contains("menus [menu_iap]", h.Run("wait 20"));
+				if (answer == "buy") {
+					h.Run("press menu_iap.push_payment");
+					Store.CompletePurchase();
+				}
+				h.Run("press menu_iap.close_menu");
+				h.Run("wait 31");
+			}
+			h.Run("wait 2");
+			Assert.Equal(answer == "buy" ? main_mode.play : main_mode.gameover, main_cont.inst.mode);
+			Assert.Equal(answer == "buy" ? 5 : 0, data_cont.save1.nowplay.mayor_pow);
+		}
+		Assert.Equal(pmode.PMODE_PLAY, play_cont.inst.playmode);
+		Assert.Equal(1, data_cont.save1.nowplay.turn);
 	}
 
 	[Fact]
