@@ -141,22 +141,19 @@ public class Host
 			Step(int.Parse(w[1]));
 			break;
 		case "tap":
-			Vector3 p = block_field.transform.position + general.map_vector(int.Parse(w[1]), int.Parse(w[2]), 0);
-			Engine.Touch(p.x, p.y);
-			Step(1);
-			Engine.Release();
-			Step(1);
+			tap(block_field.transform.position + general.map_vector(int.Parse(w[1]), int.Parse(w[2]), 0));
 			break;
 		case "press":
 			string[] tm = w[1].Split('.');
 			string[] call = tm.Length == 2 && buttons.ContainsKey(tm[0]) ? buttons[tm[0]].Split(' ').Select(b => b.Split(':')).FirstOrDefault(b => b[0] == tm[1]) : null;
 			Component target = Engine.Live<Component>().FirstOrDefault(k => k.GetType().Name == tm[0]);
+			MethodInfo method = call == null || target == null ? null : target.GetType().GetMethod(tm[1]);
 			object[] args = w.Length > 2 ? new object[] { int.Parse(w[2]) } : null;
-			if (call == null || target == null || target.GetType().GetMethod(tm[1]).GetParameters().Length != w.Length - 2) {
+			if (method == null || method.GetParameters().Length != w.Length - 2) {
 				return usage;
 			}
 			if (call.Length == 1 || shown(target, call[1], args)) {
-				target.GetType().GetMethod(tm[1]).Invoke(target, args);
+				method.Invoke(target, args);
 			}
 			break;
 		case "row":
@@ -164,10 +161,7 @@ public class Host
 			if (row == null) {
 				return usage;
 			}
-			Engine.Touch(row.transform.position.x, row.transform.position.y);
-			Step(1);
-			Engine.Release();
-			Step(1);
+			tap(row.transform.position);
 			row.GetComponent<Button>().onClick.Invoke();
 			break;
 		case "touch":
@@ -192,6 +186,15 @@ public class Host
 			return usage;
 		}
 		return Screen();
+	}
+
+	// A finger down at a screen point for a frame, then up for a frame.
+	void tap(Vector3 p)
+	{
+		Engine.Touch(p.x, p.y);
+		Step(1);
+		Engine.Release();
+		Step(1);
 	}
 
 	// The engine ignores a click on a button that is hidden or disabled.

@@ -29,13 +29,14 @@ public class iTween : MonoBehaviour
 	public static void MoveBy(GameObject target, Hashtable args)
 	{
 		Vector3 by = new Vector3(get(args, "x"), get(args, "y"), get(args, "z"));
-		bool local = args.ContainsKey("islocal") && (bool)args["islocal"];
-		add(target, args, "by", (local ? target.transform.localPosition : target.transform.position) + by);
+		add(target, args, "by", (local(args) ? target.transform.localPosition : target.transform.position) + by);
 	}
 
 	public static void ScaleTo(GameObject target, Hashtable args) { add(target, args, "scale", (Vector3)args["scale"]); }
 
 	public static void FadeTo(GameObject target, Hashtable args) { add(target, args, "alpha", new Vector3(get(args, "alpha"), 0, 0)); }
+
+	static bool local(Hashtable args) { return args.ContainsKey("islocal") && (bool)args["islocal"]; }
 
 	static float get(Hashtable args, string key) { return args.ContainsKey(key) ? System.Convert.ToSingle(args[key]) : 0f; }
 
@@ -46,7 +47,7 @@ public class iTween : MonoBehaviour
 		}
 		iTween tw = target.AddComponent<iTween>();
 		tw.kind = kind;
-		tw.islocal = args.ContainsKey("islocal") && (bool)args["islocal"];
+		tw.islocal = local(args);
 		tw.time = get(args, "time");
 		tw.to = to;
 		tw.from = tw.value();

@@ -49,10 +49,7 @@ public class StartTests
 	public void Guide_closed_later_goes_back_to_play()
 	{
 		Host h = Game.Playing();
-		h.Run("press main_cont.open_main_menu");
-		h.Run("wait 10");
-		h.Run("press menu_main.open_howto_menu");
-		string s = h.Run("wait 20");
+		string s = Game.Menu(h, "open_howto_menu");
 		Assert.Contains("menus [menu_howto]", s);
 		Assert.Contains("btn_close", s);
 		h.Run("press menu_howto.close_menu");
