@@ -198,6 +198,7 @@ public class menu_rank : MonoBehaviour {
 
 		//スクロールなら動かない．．．
 		if (spdy > 0.1f || spdy < -0.1f){
+			touch_enable = true;
 			return;
 		}
 

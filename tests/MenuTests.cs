@@ -95,6 +95,15 @@ public class MenuTests
 		Assert.Equal(2880f, Scroll(), 0.5f);
 		h.Run("row 25");
 		Assert.Equal(0, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
+		// A row tapped by the header while the list coasts opens nothing and leaves taps on.
+		h.Run("touch 0 0");
+		h.Run("wait 1");
+		h.Run("touch 0 -400");
+		h.Run("wait 1");
+		h.Run("release");
+		h.Run("row 0");
+		h.Run("wait 200");
+		Assert.Equal(0, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
 		// A drag down past the top end springs back, and a tap after it opens the row's city.
 		h.Run("touch 0 500");
 		h.Run("wait 1");
