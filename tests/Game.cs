@@ -56,6 +56,9 @@ static class Game
 
 	public static GameObject Find(string name) { return Engine.objects.Find(g => g.name == name); }
 
+	/// <summary>The shown blocks of the ranked city that is open.</summary>
+	public static int CityBlocks() { return Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Find("city_origin").transform).Count; }
+
 	public static string SaveDir { get { return Application.persistentDataPath; } }
 }
 

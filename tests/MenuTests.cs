@@ -94,7 +94,7 @@ public class MenuTests
 		h.Run("wait 200");
 		Assert.Equal(2880f, Scroll(), 0.5f);
 		h.Run("row 25");
-		Assert.Equal(0, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
+		Assert.Equal(0, Game.CityBlocks());
 		// A row tapped by the header while the list coasts opens nothing and leaves taps on.
 		h.Run("touch 0 0");
 		h.Run("wait 1");
@@ -103,7 +103,7 @@ public class MenuTests
 		h.Run("release");
 		h.Run("row 0");
 		h.Run("wait 200");
-		Assert.Equal(0, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
+		Assert.Equal(0, Game.CityBlocks());
 		// A drag down past the top end springs back, and a tap after it opens the row's city.
 		h.Run("touch 0 500");
 		h.Run("wait 1");
@@ -118,7 +118,7 @@ public class MenuTests
 
 		h.Run("row 0");
 		h.Run("wait 30");
-		Assert.Equal(25, Engine.objects.FindAll(g => g.activeInHierarchy && g.transform.parent == Game.Find("city_origin").transform).Count);
+		Assert.Equal(25, Game.CityBlocks());
 		Assert.Equal(-608f - 112f, Engine.objects.FindAll(g => g.name == "pf_rank")[1].transform.localPosition.y);
 		Assert.Equal(0.5f, Block("city_origin").FindChild("build").localScale.x);
 		h.Run("press menu_rank.push_small");
