@@ -92,12 +92,12 @@ public class sound_cont : MonoBehaviour {
     /// With eight channels, a ninth overlapping effect reuses the oldest channel and cuts that
     /// sound off.
     /// </summary>
-    private AudioSource[] audios_se = new AudioSource[8];
+    private AudioSource[] audios_se = new AudioSource[CHMAX];
     private int channel_num;
 
     private void Start () {
         instance1 = this;
-        for( int i = 0; i < 8; i++){
+        for( int i = 0; i < CHMAX; i++){
             audios_se[i] = gameObject.AddComponent<AudioSource>();
         }
         audios_one = gameObject.AddComponent<AudioSource>();
@@ -118,7 +118,7 @@ public class sound_cont : MonoBehaviour {
       audios_se[channel_num].pitch = 1;
       audios_se[channel_num].Play();
       channel_num++;
-      if(channel_num >=8){
+      if(channel_num >=CHMAX){
         channel_num = 0;
       }
     }
@@ -140,7 +140,7 @@ public class sound_cont : MonoBehaviour {
       audios_se[channel_num].pitch = pitch;
       audios_se[channel_num].Play();
       channel_num++;
-      if(channel_num >=8){
+      if(channel_num >=CHMAX){
         channel_num = 0;
       }
     }
