@@ -190,7 +190,7 @@ public class main_cont : MonoBehaviour {
 				dialog_yesno(false);
 				play_cont.inst.game_initialize();
 				mode_change(main_mode.select);
-				sound_cont.instance1.PlaySound(15);
+				sound_cont.instance1.PlaySound(sound_cont.SE_BOMB);
 				}
 
 			break;
@@ -200,7 +200,7 @@ public class main_cont : MonoBehaviour {
 				dialog_text.text=general.string_localize("このブロックを消しますか？\n(市長マークを1つ使います)","Do you delete this block?\n(by consumes a mayor mark)");
 				dialog_yesno(true);
 				yesno=flg_dialog.unknown;
-				sound_cont.instance1.PlaySound_one(1);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN2);
 				play_cont.inst.block_disp_select_alpha(0.4f);
 				anim_cont.inst1.cursor_effect(data_cont.save1.nowplay.current_mx,data_cont.save1.nowplay.current_my);
 				play_cont.inst.block_flash_effect(false);
@@ -212,7 +212,7 @@ public class main_cont : MonoBehaviour {
 				dialog_yesno(false);
 				mode_change(main_mode.play);
 				play_cont.inst.nextmode=pmode.PMODE_PLAY;
-				sound_cont.instance1.PlaySound_one(2);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN3);
 
 				}
 
@@ -232,7 +232,7 @@ public class main_cont : MonoBehaviour {
 				dialog_text.text=general.string_localize("このレベル10のブロックを集めますか？","Do you collect level10 blocks?");
 				dialog_yesno(true);
 				yesno=flg_dialog.unknown;
-				sound_cont.instance1.PlaySound_one(1);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN2);
 				anim_cont.inst1.cursor_effect(data_cont.save1.nowplay.current_mx,data_cont.save1.nowplay.current_my);
 				play_cont.inst.block_flash_effect(false);
 
@@ -242,7 +242,7 @@ public class main_cont : MonoBehaviour {
 				dialog_yesno(false);
 				mode_change(main_mode.play);
 				play_cont.inst.nextmode=pmode.PMODE_PLAY;
-				sound_cont.instance1.PlaySound_one(2);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN3);
 				
 				}
 
@@ -261,12 +261,12 @@ public class main_cont : MonoBehaviour {
 				dialog_text.text=general.string_localize("手詰まりです。\n市長マークを購入しますか？","You can't collect block any more.\nWill you purchase mayor?");
 				dialog_yesno(true);
 				yesno=flg_dialog.unknown;
-				sound_cont.instance1.PlaySound_one(1);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN2);
 				}
 			if(yesno==flg_dialog.yes_too){
 				dialog_yesno(false);
 				mode_change(main_mode.gameover);
-				sound_cont.instance1.PlaySound_one(2);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN3);
 				}
 
 			if(yesno==flg_dialog.yes){
@@ -280,8 +280,8 @@ public class main_cont : MonoBehaviour {
 		case	main_mode.gameover:
 			if(cnt1==1){
 				sound_cont.instance1.bgm_onoff(false);
-				sound_cont.instance1.PlaySound(11);
-				sound_cont.instance1.PlaySound(19);
+				sound_cont.instance1.PlaySound(sound_cont.SE_CLAP);
+				sound_cont.instance1.PlaySound(sound_cont.SE_OVER);
 
 				play_cont.inst.challenge_open();
 				play_cont.inst.disp_message_off();
@@ -304,7 +304,7 @@ public class main_cont : MonoBehaviour {
 				btn_medal.SetActive(true);
 				flg_medal_disp=true;
 				medal_disp(true);
-				sound_cont.instance1.PlaySound(12);
+				sound_cont.instance1.PlaySound(sound_cont.SE_HYOUKA);
 				}
 
 			if(cnt1==90){
@@ -319,7 +319,7 @@ public class main_cont : MonoBehaviour {
 					"menu_rank",UnityEngine.SceneManagement.LoadSceneMode.Additive
 					);
 				btn_medal.SetActive(false);
-				sound_cont.instance1.PlaySound(1);
+				sound_cont.instance1.PlaySound(sound_cont.SE_BTN2);
 
 				}
 
@@ -359,7 +359,7 @@ public class main_cont : MonoBehaviour {
 				}
 
 			if(yesno!=flg_dialog.unknown){
-				sound_cont.instance1.PlaySound_one(1);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BTN2);
 				play_cont.inst.nextmode=pmode.PMODE_NONE;
 				play_cont.inst.playmode=pmode.PMODE_START_FIRST;
 				mode_change(main_mode.play);

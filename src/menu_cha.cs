@@ -85,7 +85,7 @@ public class menu_cha : MonoBehaviour {
 		case 2:	//open
 			if(cnt==1){
 				iTween.MoveTo(panel1, iTween.Hash("position",new Vector3(0,56,0),"time",0.3f,"easeType",iTween.EaseType.easeOutQuart));
-				sound_cont.instance1.PlaySound(16);
+				sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);
 				nextmode=0;
 				btn_prev.SetActive(false);
 				btn_next.SetActive(true);
@@ -102,7 +102,7 @@ public class menu_cha : MonoBehaviour {
 				btn_prev.SetActive(false);
 				btn_next.SetActive(true);
 				text_title.text=general.string_localize("条件を満たした街を作ると\n新しいキャラクターが現れます。","If you make a city that meet the conditions,\nA new character will appear.");
-				sound_cont.instance1.PlaySound(6);
+				sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);
 
 				}
 			break;
@@ -118,7 +118,7 @@ public class menu_cha : MonoBehaviour {
 				btn_prev.SetActive(true);
 				btn_next.SetActive(true);
 				text_title.text=general.string_localize("条件を満たした街を作ると\n新しいキャラクターが現れます。","If you make a city that meet the conditions,\nA new character will appear.");
-				sound_cont.instance1.PlaySound(6);
+				sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);
 				}
 			break;
 
@@ -131,7 +131,7 @@ public class menu_cha : MonoBehaviour {
 				btn_prev.SetActive(true);
 				btn_next.SetActive(false);
 				text_title.text=general.string_localize("広告動画を見ると\n新しいキャラクターが現れます。","If you watch Ad movie,\nA new character will appear.");
-				sound_cont.instance1.PlaySound(6);
+				sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);
 				}
 			break;
 
@@ -139,7 +139,7 @@ public class menu_cha : MonoBehaviour {
 		case 6:	//close
 			if(cnt==1){
 				iTween.MoveTo(panel1, iTween.Hash("position",new Vector3(0,CLOSE_Y,0),"time",0.3f,"easeType",iTween.EaseType.easeInQuart));
-				sound_cont.instance1.PlaySound(16);
+				sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);
 				}
 			// Leaves the 0.3 s close tween time to finish before the scene is unloaded.
 			if(cnt==30){

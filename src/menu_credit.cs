@@ -41,7 +41,7 @@ public class menu_credit : MonoBehaviour {
 		case 2:	//open
 			if(cnt==1){
 				iTween.MoveTo(panel1, iTween.Hash("position",new Vector3(0,56,0),"time",0.3f,"easeType",iTween.EaseType.easeOutQuart));
-				sound_cont.instance1.PlaySound(16);
+				sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);
 				nextmode=0;
 				}
 			break;
@@ -50,7 +50,7 @@ public class menu_credit : MonoBehaviour {
 		case 3:	//close
 			if(cnt==1){
 				iTween.MoveTo(panel1, iTween.Hash("position",new Vector3(0,CLOSE_Y,0),"time",0.3f,"easeType",iTween.EaseType.easeInQuart));
-				sound_cont.instance1.PlaySound(16);
+				sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);
 				}
 			// Closes the menu after 30 frames so the slide-out can finish.
 			if(cnt==30){

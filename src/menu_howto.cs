@@ -65,7 +65,7 @@ public class menu_howto : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, 56, 0), "time", 0.3f, "easeType", iTween.EaseType.linear));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                     // Mode 0 is the idle state; the next/prev buttons only work in mode 0.
                     nextmode = 0;
 
@@ -86,7 +86,7 @@ public class menu_howto : MonoBehaviour
                     btn_prev.SetActive(false);
                     btn_next.SetActive(true);
                     page_text.text = string.Format("{0}", now_pic + 1) + "/3";
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -101,7 +101,7 @@ public class menu_howto : MonoBehaviour
                     btn_prev.SetActive(true);
                     btn_next.SetActive(true);
                     page_text.text = string.Format("{0}", now_pic + 1) + "/3";
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -118,7 +118,7 @@ public class menu_howto : MonoBehaviour
                     // Reaching the last page shows the close button even when it began hidden.
                     btn_close.SetActive(true);
                     page_text.text = string.Format("{0}", now_pic + 1) + "/3";
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -127,7 +127,7 @@ public class menu_howto : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, CLOSE_Y, 0), "time", 0.3f, "easeType", iTween.EaseType.easeInBack));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                 }
 
                 // Frame 30 is 1 s at the 30 fps set by menu_main, which leaves the 0.3 s slide-out

@@ -54,7 +54,7 @@ public class menu_iap : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, 56, 0), "time", 0.3f, "easeType", iTween.EaseType.linear));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                     nextmode = 0;
                 }
                 break;
@@ -64,7 +64,7 @@ public class menu_iap : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, CLOSE_Y, 0), "time", 0.3f, "easeType", iTween.EaseType.easeInBack));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                 }
 
                 if (cnt == 30)
@@ -104,7 +104,7 @@ public class menu_iap : MonoBehaviour
     /// </summary>
     public void mayor_mark_payment()
     {
-        sound_cont.instance1.PlaySound(4);     //se
+        sound_cont.instance1.PlaySound(sound_cont.SE_BONUS);     //se
         data_cont.save1.flg_payment = true;
         data_cont.save1.flg_remove_ads = true;
         data_cont.save1.nowplay.mayor_pow += 5;

@@ -53,7 +53,7 @@ public class menu_main : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, 56, 0), "time", 0.3f, "easeType", iTween.EaseType.linear));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                 }
                 break;
 
@@ -62,7 +62,7 @@ public class menu_main : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, CLOSE_Y, 0), "time", 0.3f, "easeType", iTween.EaseType.easeInBack));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                 }
 
             if (cnt == 30)
@@ -77,7 +77,7 @@ public class menu_main : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, CLOSE_Y, 0), "time", 0.3f, "easeType", iTween.EaseType.easeInBack));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                 }
 
             // Both exit modes wait for the slide-out before telling main_cont which mode to go to

@@ -94,7 +94,7 @@ public class menu_pedia : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, 56, 0), "time", 0.3f, "easeType", iTween.EaseType.linear));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                     nextmode = 0;
                 }
                 break;
@@ -104,7 +104,7 @@ public class menu_pedia : MonoBehaviour
                 if (cnt == 1) { 
                     set_page(0, true);
                     nextmode = 0;
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -115,7 +115,7 @@ public class menu_pedia : MonoBehaviour
                 {
                     set_page(1, true);
                     nextmode = 0;
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -126,7 +126,7 @@ public class menu_pedia : MonoBehaviour
                 {
                     set_page(2, true);
                     nextmode = 0;
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
             
@@ -137,7 +137,7 @@ public class menu_pedia : MonoBehaviour
                 {
                     set_page(3, true);
                     nextmode = 0;
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -148,7 +148,7 @@ public class menu_pedia : MonoBehaviour
                 {
                     set_page(4, true);
                     nextmode = 0;
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
             
@@ -159,7 +159,7 @@ public class menu_pedia : MonoBehaviour
                 {
                     set_page(5, true);
                     nextmode = 0;
-                    sound_cont.instance1.PlaySound(6);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_PAGE);     //se
                 }
                 break;
 
@@ -168,7 +168,7 @@ public class menu_pedia : MonoBehaviour
                 if (cnt == 1)
                 {
                     iTween.MoveTo(panel1, iTween.Hash("position", new Vector3(0, CLOSE_Y, 0), "time", 0.3f, "easeType", iTween.EaseType.easeInBack));
-                    sound_cont.instance1.PlaySound(16);     //se
+                    sound_cont.instance1.PlaySound(sound_cont.SE_OPEN);     //se
                 }
 
                 if (cnt == 30)
@@ -216,7 +216,7 @@ public class menu_pedia : MonoBehaviour
         renew_btn_pic();
         set_picture();
         set_mask_onoff();
-        sound_cont.instance1.PlaySound(14);     //se
+        sound_cont.instance1.PlaySound(sound_cont.SE_DOT);     //se
 
     }
 

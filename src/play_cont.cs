@@ -219,7 +219,7 @@ public class play_cont : MonoBehaviour
 			if (play_cnt == 1) {
 				collect_joint_same_color();
 				block_flash_effect(false);
-				sound_cont.instance1.PlaySound(3);
+				sound_cont.instance1.PlaySound(sound_cont.SE_BLOCK);
 				block_form_check_all();
 				block_disp_all();
 				add_turn();
@@ -238,7 +238,7 @@ public class play_cont : MonoBehaviour
 				}
 				else {
 					nextmode = pmode.PMODE_DOWN;
-					sound_cont.instance1.PlaySound(8);
+					sound_cont.instance1.PlaySound(sound_cont.SE_LEVEL1);
 					// When the merge gives no level gain, the level-up animation is played once
 					// and the bonus stage is skipped.
 					anim_cont.levelup(block_obj[my_c,mx_c].transform.FindChild("build").gameObject);
@@ -257,12 +257,12 @@ public class play_cont : MonoBehaviour
 				// so those blocks never join a group again.
 				if (nowplay().block[mx_l + my_l*5].level == 10) {
 					nowplay().block[mx_l + my_l*5].color = 4;
-					sound_cont.instance1.PlaySound(10);
+					sound_cont.instance1.PlaySound(sound_cont.SE_LEVEL3);
 				}
 				if (nowplay().block[mx_l + my_l*5].level >= 11) {
 					nowplay().block[mx_l + my_l*5].color = 5;
 				}
-				sound_cont.instance1.PlaySound(8,se_pitch);
+				sound_cont.instance1.PlaySound(sound_cont.SE_LEVEL1,se_pitch);
 				anim_cont.inst1.level_effect(nowplay().block[mx_l + my_l*5].level, mx_l, my_l);
 				block_disp_all();
 				Transform trbuild_center = block_obj[my_l, mx_l].transform.FindChild("build");
@@ -325,7 +325,7 @@ public class play_cont : MonoBehaviour
 							// down_y 128 and the fall continues. If not, the bounce starts.
 							if (!check_down_block(mx, my)) {
 								block[mx + my*5].down_mode = 2;
-								sound_cont.instance1.PlaySound_one(7);
+								sound_cont.instance1.PlaySound_one(sound_cont.SE_DOWN);
 							}
 							else {
 								// いっこ下へ下げる
@@ -364,7 +364,7 @@ public class play_cont : MonoBehaviour
 			if (play_cnt == 1) {
 				int	mx1 = nowplay().current_mx;
 				int	my1 = nowplay().current_my;
-				sound_cont.instance1.PlaySound_one(15);
+				sound_cont.instance1.PlaySound_one(sound_cont.SE_BOMB);
 				anim_cont.inst1.bom_effect(mx1, my1);
 				reset_block(mx1, my1, false);
 				calc_total_population();
@@ -496,7 +496,7 @@ public class play_cont : MonoBehaviour
 			data_cont.save1.flg_small = 0;
 		}
 		block_disp_all();
-		sound_cont.instance1.PlaySound(14);
+		sound_cont.instance1.PlaySound(sound_cont.SE_DOT);
 	}
 
 	//------------------------------
@@ -1247,62 +1247,62 @@ public class play_cont : MonoBehaviour
 		case 15:
 		case 16:
 			anim_cont.inst1.medal_effect(lvnow, 0);
-			sound_cont.instance1.PlaySound(13);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN1);
 			break;
 		case 12:
 			anim_cont.inst1.medal_effect(lvnow, 0);
-			sound_cont.instance1.PlaySound(20);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN4);
 			break;
 		case 17:
 		case 18:
 			anim_cont.inst1.medal_effect(lvnow, 1);
 			data_cont.save1.nowplay.mayor_pow++;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 19:
 			anim_cont.inst1.medal_effect(lvnow, 1);
 			data_cont.save1.nowplay.mayor_pow++;
 			if (nowplay().pic == 0) {
-				sound_cont.instance1.PlaySound(22);
+				sound_cont.instance1.PlaySound(sound_cont.SE_RUSSIA);
 			}
 			else {
-				sound_cont.instance1.PlaySound(17);
+				sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			}
 			break;
 		case 20:
 			anim_cont.inst1.medal_effect(lvnow, 2);
 			data_cont.save1.nowplay.mayor_pow += 2;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 21:
 			anim_cont.inst1.medal_effect(lvnow, 3);
 			data_cont.save1.nowplay.mayor_pow += 3;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 22:
 			anim_cont.inst1.medal_effect(lvnow, 4);
 			data_cont.save1.nowplay.mayor_pow += 4;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 23:
 			anim_cont.inst1.medal_effect(lvnow, 5);
 			data_cont.save1.nowplay.mayor_pow += 5;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 24:
 			anim_cont.inst1.medal_effect(lvnow, 6);
 			data_cont.save1.nowplay.mayor_pow += 6;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 25:
 			anim_cont.inst1.medal_effect(lvnow, 7);
 			data_cont.save1.nowplay.mayor_pow += 7;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 26:
 			anim_cont.inst1.medal_effect(lvnow, 8);
 			data_cont.save1.nowplay.mayor_pow += 8;
-			sound_cont.instance1.PlaySound(17);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN2);
 			break;
 		case 27:
 		case 28:
@@ -1316,7 +1316,7 @@ public class play_cont : MonoBehaviour
 		case 36:
 			anim_cont.inst1.medal_effect(lvnow, 9);
 			data_cont.save1.nowplay.mayor_pow += 9;
-			sound_cont.instance1.PlaySound(18);
+			sound_cont.instance1.PlaySound(sound_cont.SE_FAN3);
 			break;
 		}
 		if (nowplay().mayor_pow >= 99) {
