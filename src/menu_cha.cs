@@ -194,7 +194,7 @@ public class menu_cha : MonoBehaviour {
 	public	void	set_first(){
 		// One mark per challenge, twelve in all; disp_renew places them on two pages of six.
 		for(int i=0;i<12;i++){
-			sprites[i]=Instantiate(pf_mask) as GameObject;
+			sprites[i]=Instantiate(pf_mask);
 			sprites[i].transform.SetParent(sc_origin.transform);
 			}
 

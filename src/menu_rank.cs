@@ -254,7 +254,7 @@ public class menu_rank : MonoBehaviour {
 		//blockを生成してしまおう．．．
 		for (int j = 0; j <5; j++) {
 			for (int i = 0; i <5; i++) {
-				block_obj[j,i] = Instantiate (pf_block) as GameObject;
+				block_obj[j,i] = Instantiate (pf_block);
 				block_obj[j,i].transform.SetParent (city_origin.transform);
 				block_obj[j,i].SetActive(false);
 			}
@@ -315,7 +315,7 @@ public class menu_rank : MonoBehaviour {
 	public void set_rank_panel(){
 
 		for (int i = 0; i < 30; i++) {
-			rank_pl[i] = Instantiate (pf_rank) as GameObject;
+			rank_pl[i] = Instantiate (pf_rank);
 			rank_pl[i].transform.SetParent (sc_origin.transform);
 			rank_pl[i].transform.localPosition =  new Vector3 (0, -i*rank_height, 0);
 

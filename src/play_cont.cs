@@ -507,7 +507,7 @@ public class play_cont : MonoBehaviour
 	{
 		for (int my=0; my<5; my++) {
 			for (int mx=0; mx<5; mx++) {
-				block_obj[my,mx] = (GameObject)GameObject.Instantiate(pf_block);
+				block_obj[my,mx] = GameObject.Instantiate(pf_block);
 				block_obj[my,mx].transform.parent = block_field.transform;
 				block_obj[my,mx].SetActive(false);
 			}
@@ -769,7 +769,7 @@ public class play_cont : MonoBehaviour
 					for (int i=0; i<5; i++) {
 						for (int j=0; j<5; j++) {
 							if (block[j + i*5].check1 == true) {
-								anim_cont.inst1.effect_set(efftype.block_flash, general.map_vector(j,i,(float)-1), block[j+i*5].fpat + 80);
+								anim_cont.inst1.effect_set(efftype.block_flash, general.map_vector(j,i,-1), block[j+i*5].fpat + 80);
 								checkall[j+i*5] = true;
 							}
 						}
