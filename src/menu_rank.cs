@@ -283,12 +283,10 @@ public class menu_rank : MonoBehaviour {
 
 
 				build.GetComponent <Image>().sprite = general.sprite_buidings(lvl,pat);
-				float _x = general.sprite_buidings(lvl,pat).rect.width;
-				float _y = general.sprite_buidings(lvl,pat).rect.height;
 				RectTransform rt = build.GetComponent(typeof(RectTransform)) as RectTransform;
 				// The building image is resized to its sprite's native pixel size, since sprites
 				// differ by level.
-				rt.sizeDelta = new Vector2(_x, _y);
+				rt.sizeDelta = new Vector2(general.sprite_buidings(lvl,pat).rect.width, general.sprite_buidings(lvl,pat).rect.height);
 
 
 				// Small mode uses row 1 of the vertical offsets and half scale. Normal mode uses

@@ -1447,8 +1447,7 @@ public class play_cont : MonoBehaviour
 	// チャレンジ解放条件
 	public void challenge_open()
 	{
-		int lcnt = alot_block(12);
-		if (lcnt >= 2) data_cont.save1.flg_challenge[0] = 1;
+		if (alot_block(12) >= 2) data_cont.save1.flg_challenge[0] = 1;
 		if (alot_block(13) >= 2) data_cont.save1.flg_challenge[1] = 1;
 		if (alot_block(15) >= 2) data_cont.save1.flg_challenge[2] = 1;
 
