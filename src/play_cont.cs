@@ -608,7 +608,7 @@ public class play_cont : MonoBehaviour
 	// 周囲のブロックを見る
 	private void	block_form_check(int mx, int my)
 	{
-		// fpat bits name the same-colour neighours the block joins with: 1 up, 2 right, 4 down, 8
+		// fpat bits name the same-colour neighbours the block joins with: 1 up, 2 right, 4 down, 8
 		// left.
 		int 	k, no;
 		int 	fpat = 0;

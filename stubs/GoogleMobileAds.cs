@@ -1,6 +1,7 @@
-// Stand-in for the interstitial ad service (GoogleMobileAds.Api): the types that the first
-// commit's files use but do not hold. Nothing is fetched: LoadAd marks the ad loaded, and Show puts
-// it on the screen log, then raises OnAdClosed as a viewer closing it would.
+// Stand-in for the interstitial ad service (GoogleMobileAds.Api): the types that the game's files
+// and the plugin's own files in src/GoogleMobileAds/ use but do not hold. Nothing is fetched: LoadAd
+// marks the ad loaded, and Show puts it on the screen log, then raises OnAdClosed as a viewer
+// closing it would.
 using System;
 using UnityEngine;
 
